@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using PropagationEngine;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
