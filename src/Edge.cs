@@ -80,8 +80,7 @@ namespace PropagationEngine
         {
             // The delay is taken from Length when the item is queued, so a later change to Length
             // does not affect items already in transit.
-            QueuedTransmission qt = new QueuedTransmission(incomingTransmission, Length);
-            queue.Add(qt);
+            queue.Add(new QueuedTransmission(incomingTransmission, Length));
         }
 
         /// <summary>

@@ -95,8 +95,7 @@ namespace PropagationEngine
             // This runs after edges have delivered, so arrivals from this turn are grown too.
             foreach (var transmission in TransmissionsList)
             {
-                int amount = Ecosystem.ruleset.CheckInternalSpread(this, transmission);
-                transmission.Amount += amount;
+                transmission.Amount += Ecosystem.ruleset.CheckInternalSpread(this, transmission);
             }
 
 
